@@ -587,7 +587,7 @@ namespace VELTEVIK.Infrastructure.Accessibility
                     case IAccessibleProperty.AccDefaultAction:
                         propertyValue = default;
                         logger.LogWarning("VELTEVIK doesn't support this action.");
-                        break;
+                        return ret;
                     case IAccessibleProperty.AccDescription:
                         if (useChild)
                         {
@@ -650,11 +650,9 @@ namespace VELTEVIK.Infrastructure.Accessibility
                         {
                             propertyValue = default;
                             logger.LogWarning(InternalEvent.Error, "VELTEVIK doesn't support the property {Name} and or provided type {Type} is incorrect.", desiredPropertyType.ToString(), typeof(T).Name);
-                            break;
+                            return ret;
                         }
                 }
-                // This is also true for AccDefaultAction and unknown properties, even though
-                // propertyValue is only default in those cases.
                 ret = true;
             }
             catch (Exception e)

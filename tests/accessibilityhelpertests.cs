@@ -118,6 +118,9 @@ namespace VELTEVIK.Infrastructure.Accessibility.Tests
         {
             Assert.False(helper.GetIAccessiblePropertyValue(out string role, IAccessibleProperty.AccRole, document));
             Assert.Null(role);
+            Assert.False(helper.GetIAccessiblePropertyValue(out string action, IAccessibleProperty.AccDefaultAction, document));
+            Assert.Null(action);
+            Assert.False(helper.GetIAccessiblePropertyValue(out string unknown, (IAccessibleProperty)99, document));
             Assert.Null(helper.GetIAccessiblePropertyValue<string>(IAccessibleProperty.AccState, document));
         }
 
