@@ -125,6 +125,8 @@ namespace VELTEVIK.Infrastructure.Accessibility
                             if (foundIAccessible)
                             {
                                 ret = currIAccessible;
+                                // The caller gets this object, so the finally below must not release it.
+                                currIAccessible = null;
                                 break;
                             }
                         }
@@ -176,11 +178,16 @@ namespace VELTEVIK.Infrastructure.Accessibility
                                     }
 
                                     logger.LogDebug(InternalEvent.Accessability, "Found children description as : {Description}", childDesc);
+                                    // The later siblings are queued so that the drain below releases them.
+                                    for (int k = j + 1; k < accChild.Length; k++)
+                                    {
+                                        accessibleSubTree.Enqueue(accChild[k] as IAccessible);
+                                    }
                                     break;
                                 }
                                 else
                                 {
-                                    // Only non-matching children are queued. The matched child
+                                    // Only non-matching and later children are queued. The matched child
                                     // leaves the loop without entering the queue, so the drain
                                     // below never releases it.
                                     accessibleSubTree.Enqueue(tempAccIAccessibleChild);
@@ -415,6 +422,11 @@ namespace VELTEVIK.Infrastructure.Accessibility
                                             ret = accessibleChild;
                                             logger.LogInformation(InternalEvent.Accessability, "Found matching element, distance {ChildIDistanceFromMatch}, totalMatches {totalSearch}",
                                                 tempAccMatchType.DistanceFromFirstMatch, tempAccMatchType.TotalMatchesInSubTree);
+                                            // The later siblings are queued so that the drain below releases them.
+                                            for (int k = Array.IndexOf(accChildObjs, tempAccChild) + 1; k < accChildObjs.Length; k++)
+                                            {
+                                                accessibleSubTree.Enqueue(new AccessibleMatchDetails(accChildObjs[k] as IAccessible, logger));
+                                            }
                                             break;
                                         }
                                         accessibleSubTree.Enqueue(tempAccMatchType);
