@@ -195,13 +195,11 @@ namespace VELTEVIK.Infrastructure.Accessibility
                             }
                             catch (Exception e)
                             {
-                                {
-                                    msg = string.Format("ERROR : Exception occurred  [{0}] ", Marshal.GetLastWin32Error()) + Environment.NewLine +
-                                "ERROR: " + e.Message + Environment.NewLine +
-                                "STACKTRACE :" + e.StackTrace;
+                                msg = string.Format("ERROR : Exception occurred  [{0}] ", Marshal.GetLastWin32Error()) + Environment.NewLine +
+                                    "ERROR: " + e.Message + Environment.NewLine +
+                                    "STACKTRACE :" + e.StackTrace;
 
-                                    logger.LogError(InternalEvent.Error, msg);
-                                }
+                                logger.LogError(InternalEvent.Error, msg);
                             }
                         }
                     }
@@ -226,13 +224,11 @@ namespace VELTEVIK.Infrastructure.Accessibility
             }
             catch (Exception e)
             {
-                {
-                    msg = string.Format("ERROR : Exception occurred  [{0}] ", Marshal.GetLastWin32Error()) + Environment.NewLine +
-                "ERROR: " + e.Message + Environment.NewLine +
-                "STACKTRACE :" + e.StackTrace;
+                msg = string.Format("ERROR : Exception occurred  [{0}] ", Marshal.GetLastWin32Error()) + Environment.NewLine +
+                    "ERROR: " + e.Message + Environment.NewLine +
+                    "STACKTRACE :" + e.StackTrace;
 
-                    logger.LogError(InternalEvent.Error, msg);
-                }
+                logger.LogError(InternalEvent.Error, msg);
                 return ret;
             }
             finally
@@ -248,12 +244,10 @@ namespace VELTEVIK.Infrastructure.Accessibility
                     }
                     catch (Exception e)
                     {
-                        {
-                            msg = string.Format("ERROR : Exception occurred  [{0}] ", Marshal.GetLastWin32Error()) + Environment.NewLine +
-                        "ERROR: " + e.Message + Environment.NewLine +
-                        "STACKTRACE :" + e.StackTrace;
-                            logger.LogError(InternalEvent.Error, msg);
-                        }
+                        msg = string.Format("ERROR : Exception occurred  [{0}] ", Marshal.GetLastWin32Error()) + Environment.NewLine +
+                            "ERROR: " + e.Message + Environment.NewLine +
+                            "STACKTRACE :" + e.StackTrace;
+                        logger.LogError(InternalEvent.Error, msg);
                     }
                 }
             }
