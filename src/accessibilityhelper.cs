@@ -131,8 +131,7 @@ namespace VELTEVIK.Infrastructure.Accessibility
                             }
                         }
 
-                        object[] accChild = null;
-                        accChild = new object[totalAccChildrenCount];
+                        object[] accChild = new object[totalAccChildrenCount];
                         int cbFetch = 0;
 
                         // The array is sized from accChildCount. Slots that AccessibleChildren
@@ -265,7 +264,6 @@ namespace VELTEVIK.Infrastructure.Accessibility
         {
             IAccessible parentRoleObject = null;
             bool found = false;
-            _ = string.Empty;
             try
             {
                 if (accessibleWindow != null)
@@ -682,8 +680,7 @@ namespace VELTEVIK.Infrastructure.Accessibility
         /// <returns>value</returns>
         public T GetIAccessiblePropertyValue<T>(IAccessibleProperty desiredPropertyType, IAccessible iAccessibleObj, object iAccessibleChild = null, bool useChild = true)
         {
-            T ret;
-            ret = default;
+            T ret = default;
             try
             {
                 string acc = string.Empty;
@@ -849,9 +846,7 @@ namespace VELTEVIK.Infrastructure.Accessibility
             {
                 // Processes without a visible main window have an empty title, which skips
                 // background instances of the same program.
-                var foo = item.MainWindowTitle.Length;
-
-                if (foo > 0)
+                if (item.MainWindowTitle.Length > 0)
                 {
                     ret = (item.MainWindowHandle, item.Id);
                     break;
@@ -867,8 +862,6 @@ namespace VELTEVIK.Infrastructure.Accessibility
         /// <param name="modeValue">mode value</param>
         public void SetAccessibilityMode(IntPtr windowHandle, bool modeValue)
         {
-            int paramDataGet = default;
-
             int param;
             if (modeValue)
             {
@@ -878,11 +871,10 @@ namespace VELTEVIK.Infrastructure.Accessibility
             {
                 param = 0;
             }
-            paramDataGet = param;
 
             // PostMessage queues the message and returns at once. wParam and lParam both carry 1
             // or 0, and false only means the message could not be queued.
-            if (user32.PostMessage(windowHandle, WM_GETOBJECT, new IntPtr(paramDataGet), new IntPtr(paramDataGet)) == false)
+            if (user32.PostMessage(windowHandle, WM_GETOBJECT, new IntPtr(param), new IntPtr(param)) == false)
             {
                 logger.LogError(InternalEvent.Error, "Could not post EVENT_OBJECT_SHOW message !!! : {lastError}", kernel32.GetLastErrorMessage());
             }
