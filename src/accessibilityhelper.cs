@@ -121,7 +121,7 @@ namespace VELTEVIK.Infrastructure.Accessibility
                         // one has a parent to check.
                         if (string.IsNullOrEmpty(parentRoleFixator))
                         {
-                            foundIAccessible = GetIAccessibleFromWindowHandle(currIAccessible, name, validateValue, parentRoleFixator);
+                            foundIAccessible = HasDesiredRole(currIAccessible, name, validateValue, parentRoleFixator);
                             if (foundIAccessible)
                             {
                                 ret = currIAccessible;
@@ -157,7 +157,7 @@ namespace VELTEVIK.Infrastructure.Accessibility
                                     continue;
                                 }
 
-                                foundIAccessible = GetIAccessibleFromWindowHandle(tempAccIAccessibleChild, name, validateValue, parentRoleFixator);
+                                foundIAccessible = HasDesiredRole(tempAccIAccessibleChild, name, validateValue, parentRoleFixator);
 
                                 if (foundIAccessible)
                                 {
@@ -256,11 +256,11 @@ namespace VELTEVIK.Infrastructure.Accessibility
         /// this function gets whether the AccessibleWindow has the desired role and, if given, the desired parent role
         /// </summary>
         /// <param name="accessibleWindow">accessible window</param>
-        /// <param name="name">desired role</param>
+        /// <param name="desiredRole">desired role</param>
         /// <param name="validateValue">require a non-empty value</param>
         /// <param name="desiredParentRole">desired parent role</param>
         /// <returns>found or not</returns>
-        private bool GetIAccessibleFromWindowHandle(IAccessible accessibleWindow, string name, bool validateValue, string desiredParentRole = "")
+        private bool HasDesiredRole(IAccessible accessibleWindow, string desiredRole, bool validateValue, string desiredParentRole = "")
         {
             IAccessible parentRoleObject = null;
             bool found = false;
@@ -270,10 +270,10 @@ namespace VELTEVIK.Infrastructure.Accessibility
                 {
                     // The role is compared as whatever text ToString gives for the provider's
                     // value, using case-sensitive ordinal equality. A null role becomes empty
-                    // text, which matches only an empty name.
+                    // text, which matches only an empty desiredRole.
                     string curObjRole = accessibleWindow.get_accRole(0)?.ToString() ?? string.Empty;
 
-                    if (curObjRole.Equals(name))
+                    if (curObjRole.Equals(desiredRole))
                     {
                         // When validateValue is set, a null or empty accValue rejects the node at
                         // once and the parent role is not checked.
