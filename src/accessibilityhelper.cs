@@ -483,13 +483,13 @@ namespace VELTEVIK.Infrastructure.Accessibility
         /// this method checks whether the accessible properties match
         /// </summary>
         /// <param name="hitCountUnderSubTree">total count</param>
-        /// <param name="ite">refined accessible match type</param>
+        /// <param name="childDetails">the child's match details, updated in place</param>
         /// <param name="elementName">given name</param>
-        /// <param name="obj">accessible object</param>
+        /// <param name="parentDetails">the parent's match details</param>
         /// <param name="searchPieces">given search pieces</param>
         /// <param name="found">found or not</param>
         /// <returns>false when an object is missing or the check failed, otherwise true</returns>
-        private bool CheckIAccessibleProps(int hitCountUnderSubTree, ref AccessibleMatchDetails ite, AccessibleMatchDetails obj, string elementName, bool searchPieces, out bool found)
+        private bool CheckIAccessibleProps(int hitCountUnderSubTree, ref AccessibleMatchDetails childDetails, AccessibleMatchDetails parentDetails, string elementName, bool searchPieces, out bool found)
         {
             string curObjName = string.Empty;
             bool ret = true;
@@ -499,11 +499,11 @@ namespace VELTEVIK.Infrastructure.Accessibility
 
             try
             {
-                if (ite != null && obj != null)
+                if (childDetails != null && parentDetails != null)
                 {
-                    if (ite.IAccessible != null && obj.IAccessible != null)
+                    if (childDetails.IAccessible != null && parentDetails.IAccessible != null)
                     {
-                        curObjName = ite.IAccessible.get_accName(0);
+                        curObjName = childDetails.IAccessible.get_accName(0);
                         // A null name is treated as empty text, so it can only match an empty
                         // element name.
                         curObjName = curObjName ?? string.Empty;
@@ -531,24 +531,24 @@ namespace VELTEVIK.Infrastructure.Accessibility
                         {
                             // A match raises the count inherited from the parent path. The first
                             // match leaves the distance unchanged, and each later match adds 1.
-                            ite.TotalMatchesInSubTree = ite.TotalMatchesInSubTree + 1;
+                            childDetails.TotalMatchesInSubTree = childDetails.TotalMatchesInSubTree + 1;
 
-                            if (ite.TotalMatchesInSubTree > 1)
+                            if (childDetails.TotalMatchesInSubTree > 1)
                             {
-                                ite.DistanceFromFirstMatch = ite.DistanceFromFirstMatch + 1;
+                                childDetails.DistanceFromFirstMatch = childDetails.DistanceFromFirstMatch + 1;
                             }
 
                             // Found only when the running count exactly equals
                             // hitCountUnderSubTree. With hitCountUnderSubTree 0, nothing is ever
                             // found.
-                            if (hitCountUnderSubTree == ite.TotalMatchesInSubTree)
+                            if (hitCountUnderSubTree == childDetails.TotalMatchesInSubTree)
                             {
                                 found = true;
                             }
                         }
-                        else if (ite.TotalMatchesInSubTree >= 1)
+                        else if (childDetails.TotalMatchesInSubTree >= 1)
                         {
-                            ite.DistanceFromFirstMatch = 1;
+                            childDetails.DistanceFromFirstMatch = 1;
                         }
                     }
                     else
