@@ -11,7 +11,7 @@ using IAccessible = global::Accessibility.IAccessible;
 namespace VELTEVIK.Example
 {
     /// <summary>
-    /// Runs each job of the accessibility helper once over a stand-in editor window.
+    /// Calls each method of the accessibility helper once over a stand-in editor window.
     /// </summary>
     internal static class Program
     {
@@ -35,30 +35,30 @@ namespace VELTEVIK.Example
                 Console.WriteLine($"Window \"{window.Title}\", handle {window.Handle}");
 
                 IAccessible editor = helper.GetIAccessibleFromWindow(window.Handle);
-                Console.WriteLine("J1 GetIAccessibleFromWindow: " + helper.GetIAccessibleToString(editor));
+                Console.WriteLine("GetIAccessibleFromWindow: " + helper.GetIAccessibleToString(editor));
 
                 IAccessible text = helper.FindChildByRole(editor, ((int)AccRoles.ROLE_SYSTEM_TEXT).ToString(), validateValue: true);
-                Console.WriteLine("J3 FindChildByRole(text, with a value): " + helper.GetIAccessibleToString(text));
+                Console.WriteLine("FindChildByRole(text, with a value): " + helper.GetIAccessibleToString(text));
 
                 IAccessible saveAs = helper.FindChild(editor, "Save As", 1);
-                Console.WriteLine("J4 FindChild(\"Save As\"): " + helper.GetIAccessibleToString(saveAs));
+                Console.WriteLine("FindChild(\"Save As\"): " + helper.GetIAccessibleToString(saveAs));
                 IAccessible recent = helper.FindChild(editor, "Open_File", 1, searchPieces: true);
-                Console.WriteLine("J4 FindChild(\"Open_File\", pieces): " + helper.GetIAccessibleToString(recent));
+                Console.WriteLine("FindChild(\"Open_File\", pieces): " + helper.GetIAccessibleToString(recent));
 
-                Console.WriteLine("J2 GetWindowFromIAccessible(that item): " + helper.GetWindowFromIAccessible(recent));
-                Console.WriteLine("J5 GetIAccessiblePropertyValue(AccValue of the text): " + helper.GetIAccessiblePropertyValue<string>(IAccessibleProperty.AccValue, text));
+                Console.WriteLine("GetWindowFromIAccessible(that item): " + helper.GetWindowFromIAccessible(recent));
+                Console.WriteLine("GetIAccessiblePropertyValue(AccValue of the text): " + helper.GetIAccessiblePropertyValue<string>(IAccessibleProperty.AccValue, text));
                 bool read = helper.GetIAccessiblePropertyValue(out AccRoles role, IAccessibleProperty.AccRole, saveAs);
-                Console.WriteLine($"J5 GetIAccessiblePropertyValue(out AccRole of \"Save As\"): {read}, {role}");
-                Console.WriteLine("J6 GetIAccessibleToString(\"Save As\"): " + helper.GetIAccessibleToString(saveAs));
-                Console.WriteLine("J7 ReleaseIAccessibleObject (a stand-in is no COM object): " + helper.ReleaseIAccessibleObject(ref saveAs));
+                Console.WriteLine($"GetIAccessiblePropertyValue(out AccRole of \"Save As\"): {read}, {role}");
+                Console.WriteLine("GetIAccessibleToString(\"Save As\"): " + helper.GetIAccessibleToString(saveAs));
+                Console.WriteLine("ReleaseIAccessibleObject (a stand-in is no COM object): " + helper.ReleaseIAccessibleObject(ref saveAs));
 
                 (IntPtr hWnd, int procId) = helper.GetHwndAndProcId(Process.GetCurrentProcess().ProcessName);
-                Console.WriteLine($"J8 GetHwndAndProcId(this program): handle {hWnd}, process {procId}");
+                Console.WriteLine($"GetHwndAndProcId(this program): handle {hWnd}, process {procId}");
 
                 helper.SetAccessibilityMode(window.Handle, true);
                 foreach (var message in window.PostedMessages)
                 {
-                    Console.WriteLine($"J9 SetAccessibilityMode(on) posted message 0x{message.Msg:X}, wParam {message.WParam}, lParam {message.LParam}");
+                    Console.WriteLine($"SetAccessibilityMode(on) posted message 0x{message.Msg:X}, wParam {message.WParam}, lParam {message.LParam}");
                 }
             }
         }
